@@ -6,6 +6,8 @@ using System.ComponentModel;
 using System.Security.Permissions;
 using System.Web.UI.HtmlControls;
 
+[assembly: WebResource("AT.Web.UI.Validators.JavaScript.js", "text/javascript")]
+
 namespace AT.Web.UI.Validators
 {
     [ToolboxData("<{0}:CheckValidator runat=server></{0}:CheckValidator>")]
