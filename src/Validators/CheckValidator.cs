@@ -34,8 +34,7 @@ namespace AT.Web.UI.Validators
 
         protected override bool EvaluateIsValid()
         {
-            var controlIsChecked = GetControlState();
-            return controlIsChecked ^ WarnIf;
+            return GetControlState() ^ WarnIf;
         }
 
         protected override bool ControlPropertiesValid()
@@ -78,13 +77,12 @@ namespace AT.Web.UI.Validators
 
             if (this.RenderUplevel)
             {
-                string keyId = ClientID;
                 this.Page.ClientScript.RegisterExpandoAttribute(
-                    keyId,
+                    ClientID,
                     "evaluationfunction",
                     "CheckValidatorEvaluateIsValid");
                 this.Page.ClientScript.RegisterExpandoAttribute(
-                    keyId,
+                    ClientID,
                     "warnif",
                     this.WarnIf ? "1" : "0");
             }
